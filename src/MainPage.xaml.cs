@@ -95,7 +95,8 @@ namespace BingMapsGeolocationTemplate
         #endregion
 
         /// <summary>
-        /// The share handler is attached on each navigation here and never detached in this page.
+        /// The share handler is attached on each navigation here and detached when the page is
+        /// left, so only the page on screen answers the Share charm.
         /// </summary>
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
@@ -104,6 +105,11 @@ namespace BingMapsGeolocationTemplate
 
             dataTransferManager = DataTransferManager.GetForCurrentView();
             dataTransferManager.DataRequested += OnDataRequested;
+        }
+
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            dataTransferManager.DataRequested -= OnDataRequested;
         }
 
         #region MyClass
