@@ -110,6 +110,7 @@ namespace BingMapsGeolocationTemplate
         protected override void OnNavigatedFrom(NavigationEventArgs e)
         {
             dataTransferManager.DataRequested -= OnDataRequested;
+            geolocator.PositionChanged -= geolocator_PositionChanged;
         }
 
         #region MyClass
