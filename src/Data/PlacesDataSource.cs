@@ -114,38 +114,35 @@ namespace BingMapsGeolocationTemplate.Data
 
                 foreach (string key in obj.Keys)
                 {
-                    IJsonValue groupValue;
-                    if (! obj.TryGetValue(key, out groupValue)) continue; // if obj.TryGetValue ISNT true, keep continue....
+                    IJsonValue actualValue;
+                    if (! obj.TryGetValue(key, out actualValue)) continue; // if obj.TryGetValue ISNT true, keep continue....
 
                     switch (key)
                     {
                         // The place key must be a JSON number and is stored as its string form,
                         // e.g. 7 becomes "7"; a string value throws.
-                        case "key": place.UniqueId = groupValue.GetNumber().ToString(); break;
-                        case "title": place.Title = groupValue.GetString(); break;
+                        case "key": place.UniqueId = actualValue.GetNumber().ToString(); break;
+                        case "title": place.Title = actualValue.GetString(); break;
                         // Latitude and longitude must be JSON numbers; a quoted string throws
                         // here.
-                        case "latitude": place.Latitude = groupValue.GetNumber(); break;
-                        case "longitude": place.Longitude = groupValue.GetNumber(); break;
-                        case "subtitle": place.Subtitle = groupValue.GetString(); break;
-                        case "descricao": place.Descricao = groupValue.GetString(); break;
-                        case "backgroundImage": place.SetImage(groupValue.GetString()); break;
-                        case "tileImage": place.SetTileImage(groupValue.GetString()); break;
+                        case "latitude": place.Latitude = actualValue.GetNumber(); break;
+                        case "longitude": place.Longitude = actualValue.GetNumber(); break;
+                        case "subtitle": place.Subtitle = actualValue.GetString(); break;
+                        case "descricao": place.Descricao = actualValue.GetString(); break;
+                        case "backgroundImage": place.SetImage(actualValue.GetString()); break;
+                        case "tileImage": place.SetTileImage(actualValue.GetString()); break;
                         // Keys are visited in object order, so the group may be resolved before or
                         // after the other fields are set.
                         case "group":
-                            var groupObject = groupValue.GetObject();
-                            IJsonValue value2;
+                            var groupObject = actualValue.GetObject();
+                            IJsonValue groupKey;
                             // if groupObject hasnt key, keep continue. moving into a specified object
-                            if (! groupObject.TryGetValue("key", out value2))
+                            if (! groupObject.TryGetValue("key", out groupKey))
                             {
                                 // Skips only this "group" key; the place is still built but ends
                                 // up without a group.
                                 continue;
                             }
-
-                            // Here its getting the UniqueId (any value that you want)
-                            var groupKey = value2;
 
                             // Finds the match with this Id inside the collection
                             group = _placesDataSource.AllGroups.FirstOrDefault((i) => i.UniqueId.Equals(groupKey.GetString()));
