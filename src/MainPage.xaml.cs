@@ -123,7 +123,7 @@ namespace BingMapsGeolocationTemplate
             if (isGroup)
             {
                 string uniqueId = ((PlacesDataGroup)e.ClickedItem).UniqueId;
-                PlacesDataGroup selectedGroup = PlacesDataSource.GetGroup((uniqueId.ToString()));
+                PlacesDataGroup selectedGroup = PlacesDataSource.GetGroup(uniqueId);
 
                 this.DefaultViewModel["Group"] = selectedGroup;
                 this.DefaultViewModel["Items"] = selectedGroup.Items;
@@ -176,7 +176,6 @@ namespace BingMapsGeolocationTemplate
         protected bool GetShareContent(DataRequest request)
         {
             bool succeeded = false;
-            string text = "Teste";
             string uri = "http://www.bing.com/maps/default.aspx?q=";
 
             // With no place picked, the request is failed with a prompt and no data is set.
@@ -188,8 +187,7 @@ namespace BingMapsGeolocationTemplate
                 // produce "-22,4,-45,4" and break the query.
                 uri = uri + selectedItem.Latitude.ToString(CultureInfo.InvariantCulture) + "," + selectedItem.Longitude.ToString(CultureInfo.InvariantCulture);
                 dataPackage.Properties.Description = uri;
-                text = uri;
-                dataPackage.SetText(text);
+                dataPackage.SetText(uri);
                 succeeded = true;
             }
             else
